@@ -822,6 +822,9 @@ namespace Lanreria.ImmigrationSoftware
         private void ShowPrintPreview(bool currentFormOnly)
         {
             PreparePrintRows(currentFormOnly);
+            // Under Mono the preview leaves its preview controller on the document, so a later
+            // Print would only preview again. The document's own controller is put back after it.
+            PrintController printController = printDocument.PrintController;
             using (PrintPreviewDialog preview = new PrintPreviewDialog())
             {
                 preview.Document = printDocument;
@@ -831,6 +834,7 @@ namespace Lanreria.ImmigrationSoftware
                 preview.StartPosition = FormStartPosition.CenterParent;
                 preview.ShowDialog(this);
             }
+            printDocument.PrintController = printController;
         }
 
         private void PrintPacket(bool currentFormOnly)
