@@ -400,6 +400,10 @@ namespace Lanreria.ImmigrationSoftware
             suppressDirty = true;
             contentPanel.SuspendLayout();
             contentPanel.Controls.Clear();
+            // A newly rendered form always opens scrolled to the top. The scroll is reset before
+            // the sections are placed, because a panel still scrolled from the previous form would
+            // shift every new control down by that amount.
+            contentPanel.AutoScrollPosition = new Point(0, 0);
             activeControls.Clear();
 
             formTitle.Text = (form.Code == "PACKET" || form.Code == "CHECK") ? form.Title : form.Code + " — " + form.Title;
@@ -469,8 +473,6 @@ namespace Lanreria.ImmigrationSoftware
             scrollSpacer.Location = new Point(0, y);
             scrollSpacer.Size = new Size(10, 24);
             contentPanel.Controls.Add(scrollSpacer);
-            // A newly rendered form always opens scrolled to the top.
-            contentPanel.AutoScrollPosition = new Point(0, 0);
 
             contentPanel.ResumeLayout();
             suppressDirty = false;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -20,7 +21,7 @@ namespace Lanreria.ImmigrationSoftware.Tests
             {
                 CaseStorage.Save(path, saved);
                 ImmigrationCase loaded = CaseStorage.Load(path);
-                foreach (var pair in saved.Values)
+                foreach (KeyValuePair<string, string> pair in saved.Values)
                     Assert.Equal(pair.Value, loaded.GetValue(pair.Key));
                 Assert.Equal(string.Empty, loaded.GetValue("case.deadlines"));
             }
