@@ -18,9 +18,10 @@ namespace Lanreria.ImmigrationSoftware
         /// </summary>
         public static OfficeDefaults Load()
         {
-            if (!File.Exists(SettingsPath)) return new OfficeDefaults();
+            string path = SettingsPath;
+            if (!File.Exists(path)) return new OfficeDefaults();
             XmlSerializer serializer = new XmlSerializer(typeof(OfficeDefaults));
-            using (FileStream stream = File.OpenRead(SettingsPath))
+            using (FileStream stream = File.OpenRead(path))
                 return (OfficeDefaults)serializer.Deserialize(stream);
         }
 
