@@ -399,7 +399,14 @@ namespace Lanreria.ImmigrationSoftware
             // cleared again at the end.
             suppressDirty = true;
             contentPanel.SuspendLayout();
+            // Clear only removes the previous form's controls. They are disposed afterwards, with
+            // the fonts they were given, so window and GDI handles do not build up with every
+            // form switch.
+            List<IDisposable> previousControls = new List<IDisposable>();
+            CollectOwnedResources(contentPanel, previousControls);
             contentPanel.Controls.Clear();
+            foreach (IDisposable previous in previousControls)
+                previous.Dispose();
             // A newly rendered form always opens scrolled to the top. The scroll is reset before
             // the sections are placed, because a panel still scrolled from the previous form would
             // shift every new control down by that amount.
@@ -476,6 +483,20 @@ namespace Lanreria.ImmigrationSoftware
 
             contentPanel.ResumeLayout();
             suppressDirty = false;
+        }
+
+        private static void CollectOwnedResources(Control parent, List<IDisposable> owned)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                // Children come first, so each control is disposed after the controls it holds.
+                CollectOwnedResources(control, owned);
+                owned.Add(control);
+                // A control without a font of its own returns its parent's, which is not its to
+                // dispose.
+                if (!ReferenceEquals(control.Font, parent.Font))
+                    owned.Add(control.Font);
+            }
         }
 
         private Control CreateInput(FieldDefinition field)

@@ -16,11 +16,14 @@ namespace Lanreria.ImmigrationSoftware.Tests
                 Assert.Equal("Unsaved case", status.Items[0].Text);
 
                 navigation.SelectedIndex = 3;
-                Find(window, control => "beneficiary.last".Equals(control.Tag)).Text = "Garcia";
+                Control last = Find(window, control => "beneficiary.last".Equals(control.Tag));
+                last.Text = "Garcia";
                 ((ComboBox)Find(window, control => "beneficiary.sex".Equals(control.Tag))).SelectedItem = "Female";
                 Assert.Equal("Modified — Unsaved case", status.Items[0].Text);
 
                 navigation.SelectedIndex = 2;
+                // The controls of the form left behind are disposed, not only removed.
+                Assert.True(last.IsDisposed);
                 Assert.Equal("Garcia", Find(window, control => "beneficiary.last".Equals(control.Tag)).Text);
                 navigation.SelectedIndex = 3;
                 Assert.Equal("Female", ((ComboBox)Find(window, control => "beneficiary.sex".Equals(control.Tag))).SelectedItem);
