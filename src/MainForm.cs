@@ -60,7 +60,7 @@ namespace Lanreria.ImmigrationSoftware
             BuildInterface();
             CreateNewCase(false);
 
-            Shown += new System.EventHandler(MainFormShown);
+            Shown += new EventHandler(MainFormShown);
             FormClosing += new FormClosingEventHandler(MainFormClosing);
             KeyDown += new KeyEventHandler(MainFormKeyDown);
             Resize += delegate { EnsureNavigationWidth(); };
@@ -162,7 +162,7 @@ namespace Lanreria.ImmigrationSoftware
         /// This builds a menu item and assigns a shortcut only when one is given. Keys.None leaves
         /// it without one.
         /// </summary>
-        private ToolStripMenuItem Item(string text, Keys shortcut, System.Action action)
+        private ToolStripMenuItem Item(string text, Keys shortcut, Action action)
         {
             ToolStripMenuItem item = new ToolStripMenuItem(text);
             if (shortcut != Keys.None)
@@ -202,7 +202,7 @@ namespace Lanreria.ImmigrationSoftware
             return strip;
         }
 
-        private ToolStripButton Button(string text, System.Action action)
+        private ToolStripButton Button(string text, Action action)
         {
             ToolStripButton b = new ToolStripButton(text);
             b.DisplayStyle = ToolStripItemDisplayStyle.Text;
