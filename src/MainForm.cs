@@ -964,15 +964,15 @@ namespace Lanreria.ImmigrationSoftware
             Brush formBrush = new SolidBrush(Color.FromArgb(220, 235, 237));
             Brush sectionBrush = new SolidBrush(Color.FromArgb(239, 243, 244));
             Brush fieldBrush = new SolidBrush(Color.FromArgb(250, 251, 251));
-            Pen ruleBrush = new Pen(Color.FromArgb(160, 175, 178));
-            Pen boxBrush = new Pen(Color.FromArgb(135, 151, 154));
+            Pen rulePen = new Pen(Color.FromArgb(160, 175, 178));
+            Pen boxPen = new Pen(Color.FromArgb(135, 151, 154));
 
             string caseName = currentCase.GetValue("case.name").Trim();
             if (caseName.Length == 0) caseName = "Immigration Case";
             g.DrawString(printTitle, titleFont, darkBrush, m.Left, m.Top);
             g.DrawString(caseName + "  •  Preparation worksheet — not the official filing form", normalFont, Brushes.DimGray,
                 m.Left, m.Top + 27);
-            g.DrawLine(ruleBrush, m.Left, m.Top + 50, m.Right, m.Top + 50);
+            g.DrawLine(rulePen, m.Left, m.Top + 50, m.Right, m.Top + 50);
 
             // Unregistered copies carry a trial marker in the top-right corner of every page. Its
             // position is measured from the right margin.
@@ -1040,11 +1040,11 @@ namespace Lanreria.ImmigrationSoftware
                     if (y + height > bottom && y > m.Top + 70) break;
                     RectangleF box = new RectangleF(m.Left + 8, y + 5, 13, 13);
                     g.FillRectangle(fieldBrush, box);
-                    g.DrawRectangle(boxBrush, box.X, box.Y, box.Width, box.Height);
+                    g.DrawRectangle(boxPen, box.X, box.Y, box.Width, box.Height);
                     if (string.Equals(row.Value, "True", StringComparison.OrdinalIgnoreCase))
                     {
-                        g.DrawLine(boxBrush, box.Left + 2, box.Top + 7, box.Left + 6, box.Bottom - 2);
-                        g.DrawLine(boxBrush, box.Left + 6, box.Bottom - 2, box.Right - 2, box.Top + 2);
+                        g.DrawLine(boxPen, box.Left + 2, box.Top + 7, box.Left + 6, box.Bottom - 2);
+                        g.DrawLine(boxPen, box.Left + 6, box.Bottom - 2, box.Right - 2, box.Top + 2);
                     }
                     g.DrawString(row.Label, normalFont, black, new RectangleF(m.Left + 29, y + 2, width - 37, 21));
                     y += height;
@@ -1065,7 +1065,7 @@ namespace Lanreria.ImmigrationSoftware
                     g.DrawString(label, normalFont, black, new RectangleF(m.Left + 6, y + 1, width - 12, 20));
                     RectangleF box = new RectangleF(m.Left + 6, y + 23, valueWidth, valueHeight);
                     g.FillRectangle(fieldBrush, box);
-                    g.DrawRectangle(boxBrush, box.X, box.Y, box.Width, box.Height);
+                    g.DrawRectangle(boxPen, box.X, box.Y, box.Width, box.Height);
                     if (row.Value.Length > 0)
                         g.DrawString(row.Value, normalFont, black, new RectangleF(box.X + 6, box.Y + 5, box.Width - 12, box.Height - 10));
                     y += height;
@@ -1079,7 +1079,7 @@ namespace Lanreria.ImmigrationSoftware
                     g.DrawString(label, normalFont, black, new RectangleF(m.Left + 6, y + 5, labelWidth - 10, 22));
                     RectangleF box = new RectangleF(m.Left + labelWidth, y + 2, width - labelWidth - 5, 25);
                     g.FillRectangle(fieldBrush, box);
-                    g.DrawRectangle(boxBrush, box.X, box.Y, box.Width, box.Height);
+                    g.DrawRectangle(boxPen, box.X, box.Y, box.Width, box.Height);
                     if (row.Value.Length > 0)
                         g.DrawString(row.Value, normalFont, black, new RectangleF(box.X + 5, box.Y + 4, box.Width - 10, 18));
                     y += height;
@@ -1090,7 +1090,7 @@ namespace Lanreria.ImmigrationSoftware
             string footer = "LANRERIA Incorporated • formdesk.example • Preparation copy — verify current USCIS forms";
             // The footer is positioned from the physical page bottom. With the 70-unit bottom
             // margin it falls inside the margin area, below the rows.
-            g.DrawLine(ruleBrush, m.Left, e.PageBounds.Bottom - 48, m.Right, e.PageBounds.Bottom - 48);
+            g.DrawLine(rulePen, m.Left, e.PageBounds.Bottom - 48, m.Right, e.PageBounds.Bottom - 48);
             g.DrawString(footer, smallFont, Brushes.DimGray, m.Left, e.PageBounds.Bottom - 41);
             string page = "Page " + printPageNumber;
             SizeF pageSize = g.MeasureString(page, smallFont);
@@ -1105,7 +1105,7 @@ namespace Lanreria.ImmigrationSoftware
             // printed page would hold GDI handles.
             titleFont.Dispose(); headerFont.Dispose(); boldFont.Dispose(); normalFont.Dispose();
             smallFont.Dispose(); italicFont.Dispose(); darkBrush.Dispose(); formBrush.Dispose();
-            sectionBrush.Dispose(); fieldBrush.Dispose(); ruleBrush.Dispose(); boxBrush.Dispose();
+            sectionBrush.Dispose(); fieldBrush.Dispose(); rulePen.Dispose(); boxPen.Dispose();
         }
     }
 }
