@@ -259,15 +259,13 @@ namespace Lanreria.ImmigrationSoftware
 
             parent.Controls.Add(navigation);
 
-            {
-                Label disclaimer = new Label();
-                disclaimer.Text = "Document preparation software\r\nNot legal advice";
-                disclaimer.ForeColor = Color.FromArgb(188, 219, 222);
-                disclaimer.Location = new Point(27, 645);
-                disclaimer.Size = new Size(220, 45);
-                disclaimer.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-                parent.Controls.Add(disclaimer);
-            }
+            Label disclaimer = new Label();
+            disclaimer.Text = "Document preparation software\r\nNot legal advice";
+            disclaimer.ForeColor = Color.FromArgb(188, 219, 222);
+            disclaimer.Location = new Point(27, 645);
+            disclaimer.Size = new Size(220, 45);
+            disclaimer.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            parent.Controls.Add(disclaimer);
         }
 
         private void BuildContentArea(Control parent)
